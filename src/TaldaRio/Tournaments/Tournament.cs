@@ -70,7 +70,7 @@ namespace TaldaRio.Tournaments
 			}
 		}
 
-		public System.Collections.Generic.List<Benefit> Prizes { get; private set; }
+		public System.Collections.Generic.List<TournamentPrize> Prizes { get; private set; }
 
 		public string Url
 		{
@@ -90,7 +90,7 @@ namespace TaldaRio.Tournaments
 		{
 			base.UpdateObject();
 
-			Prizes = SFSObjectWrapper<Benefit>.CreateFromArray(rawObj.GetArray("prize", new SFSArray()));
+			Prizes = SFSObjectWrapper<TournamentPrize>.CreateFromArray(rawObj.GetArray("prize", new SFSArray()));
 			Rounds = SFSObjectWrapper<TournamentRound>.CreateFromArray(rawObj.GetArray("rounds", new SFSArray()));
 		}
 	}

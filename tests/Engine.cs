@@ -1,0 +1,48 @@
+using TaldaRio;
+using UnityEngine;
+
+namespace Dominoes.Tests
+{
+    /// <summary>
+    /// Base of the tests: a fresh engine in play mode with a camera, and helpers to click in world
+    /// space and to capture the log.
+    /// </summary>
+    public abstract class EngineTest : Node
+    {
+        protected readonly List<string> Log = new List<string>();
+
+        protected EngineTest()
+        {
+            StandIn.Reset();
+            StandIn.Play();
+            openWidgetContainers.Clear();
+            Application.logMessageReceived += (text, stack, type) => Log.Add(text);
+            new GameObject("GameCamera", typeof(Camera));
+        }
+
+        protected static T Make<T>(string name, Transform parent = null) where T : Component
+        {
+            GameObject go = new GameObject(name);
+            if (parent != null) go.transform.SetParent(parent, false);
+            return go.AddComponent<T>();
+        }
+
+        protected static GameController MakeController()
+        {
+            return Make<GameController>("GameController");
+        }
+
+        protected static Vector2 Screen(Vector2 world)
+        {
+            return Camera.main.WorldToScreenPoint(world);
+        }
+
+        /// <summary>Press, move and release the mouse over world points, a frame each.</summary>
+        protected static void Drag(Vector2 from, Vector2 to)
+        {
+            StandIn.MouseDown(Screen(from)); StandIn.Frame();
+            StandIn.MouseMove(Screen(to)); StandIn.Frame();
+            StandIn.MouseUp(Screen(to)); StandIn.Frame();
+        }
+    }
+}
