@@ -14,6 +14,19 @@ namespace TaldaRio.Extensions
         }
 
         /// <summary>
+        /// The number with the group separators of the player's locale, e.g. 12,345 in "en".
+        /// </summary>
+        public static string ToStringLocale(this long value)
+        {
+            return value.ToString("N0", new System.Globalization.CultureInfo(Locales.Instance.LocaleCode));
+        }
+
+        public static string ToStringLocale(this int value)
+        {
+            return ((long)value).ToStringLocale();
+        }
+
+        /// <summary>
         /// Runs the action on the object unless it is null (or a destroyed Unity object).
         /// </summary>
         public static void Map<T>(this T obj, Action<T> action) where T : class
