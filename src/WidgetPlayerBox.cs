@@ -40,9 +40,8 @@ public class WidgetPlayerBox : WidgetContainer
 
     protected int GetRemainingTurnTime()
     {
-        // Only the seconds part of the span is returned, e.g. 65000 ms gives 5, not 65; -1 means
-        // no scene.
-        return gameScene != null ? TimeSpan.FromMilliseconds(gameScene.turnTimeProgressLeft).Seconds : -1;
+        // The whole seconds of the span are returned, e.g. 65000 ms gives 65; -1 means no scene.
+        return gameScene != null ? (int)TimeSpan.FromMilliseconds(gameScene.turnTimeProgressLeft).TotalSeconds : -1;
     }
 
     public virtual void UpdateUserVariables(UserVariables userVariables, bool pairs, int order = -1)

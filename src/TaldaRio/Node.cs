@@ -198,6 +198,11 @@ namespace TaldaRio
             return GetChildComponent<T>(childName);
         }
 
+        public Avatar GetChildAvatar(string childName)
+        {
+            return GetChildComponent<Avatar>(childName);
+        }
+
         /// <summary>
         /// Looks the name up among all active objects, not only this node's children.
         /// </summary>
@@ -205,6 +210,15 @@ namespace TaldaRio
         {
             GameObject found = GameObject.Find(objectName);
             return found != null ? found.transform : null;
+        }
+
+        /// <summary>
+        /// Looks the name up among all active objects and takes its avatar.
+        /// </summary>
+        public Avatar GetAvatar(string objectName)
+        {
+            Transform found = GetTransform(objectName);
+            return found != null ? found.GetComponent<Avatar>() : null;
         }
 
         private static Transform FindDescendant(Transform parent, string childName)
