@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using TaldaRio.Events;
+using TaldaRio.Settings;
 using TaldaRio.UI.UITypes;
 using UnityEngine;
 
@@ -62,6 +63,12 @@ namespace TaldaRio
             {
                 handlers.Add(handler);
             }
+        }
+
+        protected override void OnAwake()
+        {
+            base.OnAwake();
+            DefaultUserSettingsManager.GetInstance();
         }
 
         protected override void Update()
