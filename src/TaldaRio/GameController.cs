@@ -64,6 +64,12 @@ namespace TaldaRio
             }
         }
 
+        protected override void OnAwake()
+        {
+            base.OnAwake();
+            ThemeManager.InitializeStatic();
+        }
+
         protected override void Update()
         {
             base.Update();

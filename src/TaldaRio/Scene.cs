@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using TaldaRio.Jobs;
 using TaldaRio.UI.UITypes;
 using UnityEngine;
 
@@ -20,6 +21,11 @@ namespace TaldaRio
 
         public SceneType Type = SceneType.Entry;
 
+        /// <summary>
+        /// Whether ThemeManager applies the theme's backgrounds and logo to this scene.
+        /// </summary>
+        public bool ShouldOverrideTheme = true;
+
         private readonly List<IInputHandler> inputProcessors = new List<IInputHandler>();
         private int inputMutex;
         private float inputBlockedUntil;
@@ -34,6 +40,15 @@ namespace TaldaRio
         public bool IsGame
         {
             get { return Type == SceneType.Game; }
+        }
+
+        /// <summary>
+        /// A scene that applies the theme itself returns true; it may replace the gate, which it
+        /// must open when done.
+        /// </summary>
+        public virtual bool HandleTheme(ref MultiGate gate)
+        {
+            return false;
         }
 
         public SceneType GetSceneType()
