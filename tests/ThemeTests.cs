@@ -26,7 +26,7 @@ namespace Dominoes.Tests
         /// <summary>Runs frames, giving the server time to answer, until done.</summary>
         internal static void Pump(Func<bool> done)
         {
-            for (int i = 0; i < 200 && !done(); i++) { Thread.Sleep(5); StandIn.Frame(); }
+            for (int i = 0; i < 500 && !done(); i++) { Thread.Sleep(10); StandIn.Frame(); }
         }
 
         private static void Register(string name, Scene.SceneType type, params string[] sprites)

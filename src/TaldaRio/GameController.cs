@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using TaldaRio.Events;
+using TaldaRio.UI.Controls;
 using TaldaRio.UI.UITypes;
 using UnityEngine;
 
@@ -68,6 +69,7 @@ namespace TaldaRio
         {
             base.OnAwake();
             ThemeManager.InitializeStatic();
+            StoreController.Instance.Initialize();
         }
 
         protected override void Update()
