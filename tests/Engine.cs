@@ -9,6 +9,7 @@ namespace Dominoes.Tests
     /// </summary>
     public abstract class EngineTest : Node
     {
+        protected const System.Reflection.BindingFlags statics = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
         protected readonly List<string> Log = new List<string>();
 
         protected EngineTest()
@@ -16,6 +17,8 @@ namespace Dominoes.Tests
             StandIn.Reset();
             StandIn.Play();
             openWidgetContainers.Clear();
+            // Objects of earlier tests are gone without their OnDestroy, so their listeners go too.
+            ((System.Collections.IDictionary)typeof(TaldaRio.Events.GlobalEventManager).GetField("listeners", statics).GetValue(null)).Clear();
             Application.logMessageReceived += (text, stack, type) => Log.Add(text);
             new GameObject("GameCamera", typeof(Camera));
         }

@@ -18,9 +18,7 @@ namespace Dominoes.Tests
 
         public SettingsTests()
         {
-            // A fresh start: no manager, no audio group, no listeners left by earlier tests.
-            const BindingFlags statics = BindingFlags.NonPublic | BindingFlags.Static;
-            ((IDictionary)typeof(GlobalEventManager).GetField("listeners", statics).GetValue(null)).Clear();
+            // A fresh start: no manager and no audio group left by earlier tests.
             typeof(Singleton<DefaultUserSettingsManager, SingletonNoFeatures>).GetField("instance", statics).SetValue(null, null);
             typeof(SettingsGroup<AudioUserSettings, AudioUserSettingsChangedEvent>).GetField("instance", statics).SetValue(null, null);
             ProjectSettings.GetInstance().GameSettings.GameHost = "http://127.0.0.1:" + server.Port;

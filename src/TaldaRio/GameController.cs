@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using TaldaRio.Events;
 using TaldaRio.Settings;
+using TaldaRio.UI.Controls;
 using TaldaRio.UI.UITypes;
 using UnityEngine;
 
@@ -68,7 +69,9 @@ namespace TaldaRio
         protected override void OnAwake()
         {
             base.OnAwake();
+            ThemeManager.InitializeStatic();
             DefaultUserSettingsManager.GetInstance();
+            StoreController.Instance.Initialize();
         }
 
         protected override void Update()
