@@ -300,9 +300,10 @@ public class DominoBag : Popup
                 int subNum = bagTiles.Count - NumTiles;
                 for (int i = 0; i < subNum; i++)
                 {
-                    // Removes from the top of the pile first. A null entry is skipped without
-                    // removal, and SortTiles then drops it.
-                    int tileIndex = bagTiles.Count - 1 - i;
+                    // Removes from the top of the pile first, indexing from the count before the
+                    // loop (NumTiles + subNum) so that each removal leaves the lower entries in
+                    // place. A null entry is skipped without removal, and SortTiles then drops it.
+                    int tileIndex = NumTiles + subNum - 1 - i;
                     GameObject tileObj = bagTiles[tileIndex];
                     if (tileObj != null)
                     {
