@@ -8,6 +8,9 @@ namespace Dominoes.Example
     {
         public static void Main()
         {
+            // The game server stand-in, on a free loopback port, answers the store's product request.
+            GameServer.Server server = GameServer.Server.Start(GameServer.Server.FreePort());
+            ProjectSettings.GetInstance().GameSettings.GameHost = "http://127.0.0.1:" + server.Port;
             StandIn.Play();
             new GameObject("GameController").AddComponent<GameController>();
             new GameObject("Camera", typeof(Camera), typeof(tk2dCamera));
@@ -52,6 +55,7 @@ namespace Dominoes.Example
             scene.SetTurn(false);
             StandIn.Frames(100);
             Play(scene);
+            server.Stop();
         }
 
         // The local player's turn: taps a tile that fits, then drags it onto its suggestion.
