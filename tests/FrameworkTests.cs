@@ -24,6 +24,14 @@ namespace Dominoes.Tests
         public override bool CanUpdate() { return true; }
     }
 
+    public class AdminCategory : IAdminMenuCategory
+    {
+        public int Opened, Closed;
+        public void OnOpen() { Opened++; }
+        public void OnClose() { Closed++; }
+        public GameObject GetGameObject() { return null; }
+    }
+
     public class FrameworkTests : EngineTest
     {
         private readonly Scene scene;
@@ -99,6 +107,14 @@ namespace Dominoes.Tests
             Drag(Vector2.zero, Vector2.zero);
             Assert.Empty(RecordingWidget.Events);
             widget.UnblockInputMutex();
+
+            AdminCategory admin = new AdminCategory();
+            AdminMenu.Open(admin);
+            Drag(Vector2.zero, Vector2.zero);
+            AdminMenu.Close();
+            AdminMenu.Close();
+            Assert.Empty(RecordingWidget.Events);
+            Assert.Equal(new[] { 1, 1 }, new[] { admin.Opened, admin.Closed });
 
             DontDestroyOnLoad(container.gameObject);
             DontDestroyOnLoad(scene.gameObject);
