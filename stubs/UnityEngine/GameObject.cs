@@ -11,7 +11,6 @@ namespace UnityEngine
         internal bool selfActive = true, keepOnLoad;
         readonly Transform tr = new Transform();
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, new Type[0]) { }
         public GameObject(string name, params Type[] components)
         {
@@ -23,7 +22,6 @@ namespace UnityEngine
         }
 
         public Transform transform => tr;
-        public GameObject gameObject => this;
         public bool activeSelf => selfActive;
         public bool activeInHierarchy => selfActive && (tr.parentTr == null || tr.parentTr.gameObject.activeInHierarchy);
 
@@ -70,8 +68,6 @@ namespace UnityEngine
                 Debug.LogError("AddComponent: cannot add a component of type " + type);
                 return null;
             }
-            foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
             Component c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
             components.Add(c);
@@ -80,7 +76,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => First(GetComponents<T>());
-        public Component GetComponent(Type type) => components.Find(type.IsInstanceOfType);
         public T[] GetComponents<T>()
         {
             List<T> found = new List<T>();

@@ -18,7 +18,6 @@ namespace UnityEngine
         Object Named => (Object)Owner ?? this;
         GameObject Owner => this is Component ? ((Component)this).gameObject : null;
 
-        public int GetInstanceID() => id;
         public override string ToString() => name + " (" + GetType().FullName + ")";
         public override int GetHashCode() => id;
         public override bool Equals(object other) => (other == null || other is Object) && this == (Object)other;
@@ -28,9 +27,8 @@ namespace UnityEngine
         public static bool operator ==(Object a, Object b) => !a || !b ? !a && !b : ReferenceEquals(a, b);
         public static bool operator !=(Object a, Object b) => !(a == b);
 
-        // Deferred to the end of the running StandIn.Frame, immediate outside a frame; the delay t is ignored.
-        public static void Destroy(Object obj) { Destroy(obj, 0f); }
-        public static void Destroy(Object obj, float t)
+        // Deferred to the end of the running StandIn.Frame, immediate outside a frame.
+        public static void Destroy(Object obj)
         {
             if (StandIn.inFrame) StandIn.pendingDestroy.Add(obj); else DestroyImmediate(obj);
         }
@@ -72,15 +70,13 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public static Object Instantiate(Object original) => Clone(original, null, false);
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false);
-        public static Object Instantiate(Object original, Transform parent) => Clone(original, parent, true);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, true);
+        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original);
 
         // Copies the stand-in's own state (what Unity serializes) from the original; each stand-in type adds its part.
         internal virtual void CopyFrom(Object source) { objName = source.objName; }
 
-        static Object Clone(Object original, Transform parent, bool keepLocal)
+        // The copy's root is a root object at the original's world position and rotation.
+        static Object Clone(Object original)
         {
             if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject src = original as GameObject ?? original.Owner;
@@ -100,19 +96,15 @@ namespace UnityEngine
                 if (pair.Key is Component) CopyFields(pair.Key, pair.Value, pair.Key.GetType(), map, 0);
             }
             root.objName += "(Clone)";
-            if (!keepLocal)
-            {
-                root.transform.localPosition = src.transform.position;
-                root.transform.localRotation = src.transform.rotation;
-            }
-            else if (parent != null) root.transform.SetParent(parent, false);
+            root.transform.localPosition = src.transform.position;
+            root.transform.localRotation = src.transform.rotation;
             root.Sync();
             return map[original];
         }
 
         static GameObject CopyTree(GameObject src, Dictionary<Object, Object> map)
         {
-            GameObject copy = new GameObject();
+            GameObject copy = new GameObject(src.objName);
             map[src] = copy;
             map[src.transform] = copy.transform;
             foreach (Component c in src.components)
@@ -127,13 +119,12 @@ namespace UnityEngine
             return copy;
         }
 
-        // The fields Unity serializes: public or [SerializeField], not [NonSerialized] nor readonly, of a serializable type.
+        // The fields Unity serializes: public, not [NonSerialized] nor readonly, of a serializable type.
         static void CopyFields(object src, object dst, Type type, Dictionary<Object, Object> map, int depth)
         {
             for (Type t = type; t != typeof(object) && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && CanSerialize(f.FieldType)
-                        && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)))
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+                    if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && CanSerialize(f.FieldType))
                         f.SetValue(dst, CopyValue(f.GetValue(src), f.FieldType, map, depth));
         }
 

@@ -4,9 +4,10 @@ using System;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
+    // Unity's numbers are kept for the values that stay.
+    public enum ProductType { Consumable = 0, Subscription = 2 }
 
-    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
+    public enum PurchaseFailureReason { UserCancelled = 4, PaymentDeclined = 5 }
 
     public static class AppStore
     {

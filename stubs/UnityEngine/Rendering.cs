@@ -1,6 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): renderers, sprites, textures, materials, 2D colliders, the camera and the screen.
-using System;
-using System.Text;
+// Stand-in for the Unity engine (UnityEngine): renderers, sprites, textures, materials, the 2D collider, the camera and the screen.
 
 namespace UnityEngine
 {
@@ -56,13 +54,12 @@ namespace UnityEngine
     public class Sprite : Object
     {
         Vector2 pivot;
-        public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
         public float pixelsPerUnit { get; private set; }
 
         // The pivot is given in 0..1 of the rect, as in Unity.
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100)
-            => new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture.name };
+            => new Sprite { rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture.name };
 
         // Local bounds around the pivot.
         public Bounds bounds
@@ -90,7 +87,6 @@ namespace UnityEngine
         void Resize(int w, int h) { width = w; height = h; pixels = new Color[w * h]; }
 
         public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = color; }
-        public Color GetPixel(int x, int y) => pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
         // Unity uploads the pixels to the GPU here; the stand-in counts the uploads.
         public void Apply() { uploads++; }
 
@@ -115,32 +111,13 @@ namespace UnityEngine
     {
         internal Material() { }
         public Texture mainTexture { get; set; }
-        public Color color { get; set; } = Color.white;
     }
 
+    // The game only asks for a Collider2D and adds no kind of collider, so none is ever found.
     public abstract class Collider2D : Behaviour
     {
         public bool OverlapPoint(Vector2 point) => enabled && gameObject.activeInHierarchy && Contains(point);
         internal abstract bool Contains(Vector2 point);
-    }
-
-    public class BoxCollider2D : Collider2D
-    {
-        public Vector2 size { get; set; } = Vector2.one;
-        public Vector2 offset { get; set; }
-
-        // Tests the point in the box's own space, so rotated and scaled boxes are exact.
-        internal override bool Contains(Vector2 point)
-        {
-            Vector2 p = (Vector2)transform.InverseTransformPoint(new Vector3(point.x, point.y, transform.position.z)) - offset;
-            return Math.Abs(p.x) <= size.x / 2 && Math.Abs(p.y) <= size.y / 2;
-        }
-
-        internal override void CopyFrom(Object source)
-        {
-            base.CopyFrom(source);
-            size = ((BoxCollider2D)source).size; offset = ((BoxCollider2D)source).offset;
-        }
     }
 
     public class Camera : Behaviour
@@ -156,25 +133,17 @@ namespace UnityEngine
             }
         }
 
-        public bool orthographic { get; set; } = true;
-        public float orthographicSize { get; set; } = 5;
-        public int pixelWidth => Screen.width;
-        public int pixelHeight => Screen.height;
-        public float aspect => (float)pixelWidth / pixelHeight;
+        // Unity's default orthographic size: half the screen's height in world units.
+        const float orthographicSize = 5;
+        static float aspect => (float)Screen.width / Screen.height;
 
-        // Orthographic: screen (0,0) is the bottom-left corner; z is the distance in front of the camera.
+        // Orthographic, over the whole screen: screen (0,0) is the bottom-left corner; z is the distance in front of the camera.
         public Vector3 ScreenToWorldPoint(Vector3 s)
-            => transform.position + transform.rotation * new Vector3((s.x / pixelWidth - 0.5f) * 2 * orthographicSize * aspect, (s.y / pixelHeight - 0.5f) * 2 * orthographicSize, s.z);
+            => transform.position + transform.rotation * new Vector3((s.x / Screen.width - 0.5f) * 2 * orthographicSize * aspect, (s.y / Screen.height - 0.5f) * 2 * orthographicSize, s.z);
         public Vector3 WorldToScreenPoint(Vector3 w)
         {
             Vector3 v = Quaternion.Inverse(transform.rotation) * (w - transform.position);
-            return new Vector3((v.x / (2 * orthographicSize * aspect) + 0.5f) * pixelWidth, (v.y / (2 * orthographicSize) + 0.5f) * pixelHeight, v.z);
-        }
-
-        internal override void CopyFrom(Object source)
-        {
-            base.CopyFrom(source);
-            orthographic = ((Camera)source).orthographic; orthographicSize = ((Camera)source).orthographicSize;
+            return new Vector3((v.x / (2 * orthographicSize * aspect) + 0.5f) * Screen.width, (v.y / (2 * orthographicSize) + 0.5f) * Screen.height, v.z);
         }
     }
 
@@ -187,12 +156,6 @@ namespace UnityEngine
     // Type only.
     public class AudioSource : Behaviour { }
 
-    public class TextAsset : Object
-    {
-        public TextAsset(string text) { bytes = Encoding.UTF8.GetBytes(text); }
-        internal TextAsset(byte[] data) { bytes = data; }
-        public byte[] bytes { get; private set; }
-        public string text => Encoding.UTF8.GetString(bytes);
-        public override string ToString() => text;
-    }
+    // Type only.
+    public class TextAsset : Object { }
 }

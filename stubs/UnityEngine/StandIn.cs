@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         internal static bool inFrame;
         internal static readonly List<Object> pendingDestroy = new List<Object>();
-        static readonly Dictionary<int, Vector2> lastTouch = new Dictionary<int, Vector2>();
 
         public static void Play() { Application.isPlaying = true; }
 
@@ -20,7 +19,6 @@ namespace UnityEngine
         {
             Time.deltaTime = deltaSeconds;
             Time.time += deltaSeconds;
-            Time.frameCount++;
             List<MonoBehaviour> all = new List<MonoBehaviour>();
             foreach (GameObject go in GameObject.all) all.AddRange(go.GetComponents<MonoBehaviour>());
             inFrame = true;
@@ -59,16 +57,8 @@ namespace UnityEngine
         public static void MouseMove(Vector2 screenPos) { Input.mousePosition = screenPos; }
         public static void MouseUp(Vector2 screenPos) { Input.mousePosition = screenPos; Input.up = true; Input.held = false; }
 
-        // A touch for the next frame; deltaPosition is measured from the same finger's previous touch.
-        public static void Touch(Vector2 screenPos, TouchPhase phase, int fingerId = 0)
-        {
-            Vector2 last;
-            Vector2 delta = phase != TouchPhase.Began && lastTouch.TryGetValue(fingerId, out last) ? screenPos - last : Vector2.zero;
-            lastTouch[fingerId] = screenPos;
-            Input.touchList.Add(new Touch { fingerId = fingerId, position = screenPos, deltaPosition = delta, phase = phase });
-        }
-
-        public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
+        // A touch for the next frame.
+        public static void Touch(Vector2 screenPos, TouchPhase phase) { Input.touchList.Add(new Touch { position = screenPos, phase = phase }); }
 
         public static void RegisterScene(string name, Action build) { SceneManager.builders[name] = build; }
 
@@ -97,15 +87,13 @@ namespace UnityEngine
             Input.EndFrame();
             Input.held = false;
             Input.mousePosition = Vector3.zero;
-            lastTouch.Clear();
             Time.deltaTime = Time.time = 0;
-            Time.frameCount = 0;
-            Time.clock.Restart();
             SceneManager.builders.Clear();
             SceneManager.active = "";
             Application.Reset();
             Random.rng = new System.Random();
-            SetScreen(1280, 720);
+            Screen.width = 1280;
+            Screen.height = 720;
         }
     }
 }

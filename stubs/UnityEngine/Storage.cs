@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Text;
-using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -18,14 +17,8 @@ namespace UnityEngine
         // A key set with another type gives the default, as in Unity.
         static T Get<T>(string key, T defaultValue) { object v; return prefs.TryGetValue(key, out v) && v is T ? (T)v : defaultValue; }
         public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
-        public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
-        public static float GetFloat(string key, float defaultValue = 0f) => Get(key, defaultValue);
         public static void SetString(string key, string value) { prefs[key] = value; }
-        public static void SetInt(string key, int value) { prefs[key] = value; }
-        public static void SetFloat(string key, float value) { prefs[key] = value; }
         public static bool HasKey(string key) => prefs.ContainsKey(key);
-        public static void DeleteKey(string key) { prefs.Remove(key); }
-        public static void DeleteAll() { prefs.Clear(); }
         public static void Save() { saved = new Dictionary<string, object>(prefs); }
     }
 
@@ -41,45 +34,33 @@ namespace UnityEngine
             string dir = Path.Combine(AppContext.BaseDirectory, "Resources", Path.GetDirectoryName(path)), n = Path.GetFileName(path);
             string file = Directory.Exists(dir) ? Array.Find(Directory.GetFiles(dir, n + ".*"), f => Path.GetFileNameWithoutExtension(f) == n) : null;
             if (file == null) return null;
-            byte[] data = File.ReadAllBytes(file);
             if (Path.GetExtension(file).ToLowerInvariant() == ".png")
             {
                 Texture2D tex = new Texture2D(2, 2);
-                tex.LoadImage(data);
+                tex.LoadImage(File.ReadAllBytes(file));
                 o = tex;
             }
-            else o = new TextAsset(data);
+            else o = new TextAsset();
             o.name = n;
             return cache[path] = o;
         }
-
-        // For T = Sprite, a sprite over the whole texture (pivot in the centre, 100 pixels per unit).
-        public static T Load<T>(string path) where T : Object
-        {
-            Object o = Load(path);
-            Texture2D tex = o as Texture2D;
-            if (typeof(T) == typeof(Sprite) && tex != null) o = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
-            return o as T;
-        }
     }
 
-    // Unity's old download class: a GET starts at construction; text, bytes, error and texture wait for it to finish.
-    public class WWW : IDisposable
+    // Unity's old download class: a GET starts at construction; text and error wait for it to finish.
+    public class WWW
     {
         static readonly HttpClient client = new HttpClient();
-        readonly CancellationTokenSource cancel = new CancellationTokenSource();
         readonly Task task;
         byte[] data = new byte[0];
         string err;
 
         public WWW(string url)
         {
-            this.url = url;
             task = Task.Run(async () =>
             {
                 try
                 {
-                    using (HttpResponseMessage r = await client.GetAsync(url, cancel.Token))
+                    using (HttpResponseMessage r = await client.GetAsync(url))
                     {
                         data = await r.Content.ReadAsByteArrayAsync();
                         if (!r.IsSuccessStatusCode) err = (int)r.StatusCode + " " + r.ReasonPhrase;
@@ -89,14 +70,9 @@ namespace UnityEngine
             });
         }
 
-        public string url { get; private set; }
         public bool isDone => task.IsCompleted;
         // null on success, else the failure or the HTTP status, e.g. "404 Not Found".
         public string error { get { task.Wait(); return err; } }
-        public byte[] bytes { get { task.Wait(); return data; } }
-        public string text => Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF');
-        public Texture2D texture { get { Texture2D tex = new Texture2D(2, 2); tex.LoadImage(bytes); return tex; } }
-
-        public void Dispose() { cancel.Cancel(); }
+        public string text { get { task.Wait(); return Encoding.UTF8.GetString(data).TrimStart('\uFEFF'); } }
     }
 }

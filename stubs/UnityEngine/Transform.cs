@@ -16,7 +16,6 @@ namespace UnityEngine
         public Vector3 localPosition { get => lp; set => lp = value; }
         public Quaternion localRotation { get => lr; set => lr = value; }
         public Vector3 localScale { get => ls; set => ls = value; }
-        public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
         public Vector3 position
         {
             get => parentTr == null ? lp : parentTr.TransformPoint(lp);
@@ -31,7 +30,6 @@ namespace UnityEngine
         public Vector3 lossyScale => parentTr == null ? ls : Vector3.Scale(parentTr.lossyScale, ls);
 
         public Transform parent { get => parentTr; set => SetParent(value, true); }
-        public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (!p) p = null;
@@ -59,7 +57,6 @@ namespace UnityEngine
 
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public Transform root => parentTr == null ? this : parentTr.root;
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
         // A direct child's name, or a path "a/b/c" down the hierarchy; inactive children are found too.
