@@ -99,7 +99,7 @@ namespace TaldaRio
         /// </summary>
         private static List<IUpdateHandler> Live(List<IUpdateHandler> handlers)
         {
-            handlers.RemoveAll(h => h is UnityEngine.Object && (UnityEngine.Object)h == null);
+            handlers.RemoveAll(Utils.IsDestroyed);
             return new List<IUpdateHandler>(handlers);
         }
 
@@ -110,7 +110,7 @@ namespace TaldaRio
                 IUpdateHandler handler = handlers[i];
                 try
                 {
-                    if ((!(handler is UnityEngine.Object) || (UnityEngine.Object)handler != null) && handler.CanUpdate())
+                    if (!Utils.IsDestroyed(handler) && handler.CanUpdate())
                     {
                         if (late)
                             handler.HandleLateUpdate();

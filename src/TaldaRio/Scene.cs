@@ -101,7 +101,7 @@ namespace TaldaRio
 
         public IEnumerable<IInputHandler> GetInputProcessors()
         {
-            inputProcessors.RemoveAll(p => p is Object && (Object)p == null);
+            inputProcessors.RemoveAll(Utils.IsDestroyed);
             return inputProcessors;
         }
     }

@@ -31,8 +31,7 @@ namespace TaldaRio.Extensions
         /// </summary>
         public static void Map<T>(this T obj, Action<T> action) where T : class
         {
-            UnityEngine.Object unityObj = obj as UnityEngine.Object;
-            if (obj != null && (unityObj is null || unityObj != null))
+            if (obj != null && !Utils.IsDestroyed(obj))
             {
                 action(obj);
             }
