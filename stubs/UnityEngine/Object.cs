@@ -80,14 +80,6 @@ namespace UnityEngine
         {
             if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject src = original as GameObject ?? original.Owner;
-            if (src == null)
-            {
-                Object copy = (Object)original.MemberwiseClone();
-                copy.id = ++lastId;
-                copy.CopyFrom(original);
-                copy.objName += "(Clone)";
-                return copy;
-            }
             Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             GameObject root = CopyTree(src, map);
             foreach (KeyValuePair<Object, Object> pair in map)

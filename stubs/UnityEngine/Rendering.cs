@@ -99,12 +99,6 @@ namespace UnityEngine
             return true;
         }
         static int BigEndian(byte[] d, int i) => d[i] << 24 | d[i + 1] << 16 | d[i + 2] << 8 | d[i + 3];
-
-        internal override void CopyFrom(Object source)
-        {
-            base.CopyFrom(source);
-            pixels = (Color[])((Texture2D)source).pixels.Clone();
-        }
     }
 
     public class Material : Object
