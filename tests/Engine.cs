@@ -40,6 +40,12 @@ namespace Dominoes.Tests
             return Camera.main.WorldToScreenPoint(world);
         }
 
+        /// <summary>Runs frames, giving the server time to answer, until done or the frames run out.</summary>
+        protected static void Pump(Func<bool> done, int frames = 500, int sleepMs = 10)
+        {
+            for (int i = 0; i < frames && !done(); i++) { Thread.Sleep(sleepMs); StandIn.Frame(); }
+        }
+
         /// <summary>Press, move and release the mouse over world points, a frame each.</summary>
         protected static void Drag(Vector2 from, Vector2 to)
         {

@@ -29,7 +29,7 @@ namespace Dominoes.Tests
 
         private static bool Loaded(Component c)
         {
-            for (int i = 0; i < 200 && !c.GetComponent<SpriteRenderer>()?.sprite; i++) { Thread.Sleep(10); StandIn.Frame(); }
+            Pump(() => c.GetComponent<SpriteRenderer>()?.sprite, 200);
             return c.GetComponent<SpriteRenderer>().sprite;
         }
 

@@ -59,7 +59,7 @@ namespace Dominoes.Tests
 
         private void Until(string line, int count = 1)
         {
-            for (int i = 0; i < 200 && Log.Count(l => l.Contains(line)) < count; i++) { StandIn.Frame(); Thread.Sleep(5); }
+            Pump(() => Log.Count(l => l.Contains(line)) >= count, 200, 5);
             Assert.Equal(count, Log.Count(l => l.Contains(line)));
         }
 

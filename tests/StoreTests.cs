@@ -51,7 +51,7 @@ namespace Dominoes.Tests
             string answer = null;
             Settings.GameHost = "http://127.0.0.1:" + server.Port + hostPath;
             StoreSKUManager.RequestDevicePayments((products, ok) => answer += ok + ":" + string.Join(",", products.Select(p => p.sku + "=" + p.type)));
-            ThemeTests.Pump(() => answer != null);
+            Pump(() => answer != null);
             return answer;
         }
 
@@ -76,7 +76,7 @@ namespace Dominoes.Tests
         [Fact]
         public void StoreStartsWithGameControllerFromTheServersProducts()
         {
-            ThemeTests.Pump(() => seen.Count > 0);
+            Pump(() => seen.Count > 0);
             Assert.Equal("init", seen.Single());
             Assert.Equal("aConsumable cSubscription", string.Join(" ", StoreController.Instance.DevicePayments.Products.Select(p => p.Sku + p.Type)));
         }

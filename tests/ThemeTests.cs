@@ -23,12 +23,6 @@ namespace Dominoes.Tests
             Globals.Remove("game.thememusic"); Globals["game.theme"] = "default"; AdminGameMenu.ThemeOverride = null;
         }
 
-        /// <summary>Runs frames, giving the server time to answer, until done.</summary>
-        internal static void Pump(Func<bool> done)
-        {
-            for (int i = 0; i < 500 && !done(); i++) { Thread.Sleep(10); StandIn.Frame(); }
-        }
-
         private static void Register(string name, Scene.SceneType type, params string[] sprites)
         {
             StandIn.RegisterScene(name, () =>
