@@ -28,8 +28,16 @@ public class Avatar : MonoBehaviour
         LoadPicture(image, talsavikId);
     }
 
+    /// <summary>
+    /// Clears the picture shown before, so that one that cannot be loaded shows none, and loads the user's.
+    /// </summary>
     public static void LoadPicture(GameObject target, long talsavikId)
     {
+        SpriteRenderer shown = target.GetComponent<SpriteRenderer>();
+        if (shown != null)
+        {
+            shown.sprite = null;
+        }
         target.GetOrAddComponent<RemoteSprite>().SetSprite("avatars/" + talsavikId, null);
     }
 }

@@ -111,6 +111,11 @@ namespace Dominoes.Tests
             Assert.Equal(new Vector3(1, 2, 0), image.localPosition);
             Assert.Equal(new Vector3(1.78f, 0.89f, 1), image.localScale);
             Assert.True(Loaded(image));
+
+            // Another player whose avatar the server does not have: the previous face goes.
+            box.UpdateUserVariables(new UserVariables(4) { TalsavikId = 424242 }, false);
+            Pump(() => false, 20);
+            Assert.Null(image.GetComponent<SpriteRenderer>().sprite);
         }
 
         [Fact]
