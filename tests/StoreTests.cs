@@ -95,7 +95,11 @@ namespace Dominoes.Tests
             AppStore.AnswerNext(true);
             payments.BeginPurchase(product, PaymentZone.Game, done, "Thanks");
             payments.BeginPurchase(product, PaymentZone.Game);
-            Assert.Equal(new[] { "FailedEvent a Store", "callback Failed", "CancelledEvent a Lobby", "callback Cancelled", "SuccessEvent a Game", "callback Success", "FailedEvent a Game" }, seen);
+            // A product not on the server's list is refused without asking the app store, which would answer paid.
+            AppStore.AnswerNext(true);
+            payments.BeginPurchase(new DeviceProduct("z", ProductType.Consumable), PaymentZone.Store, done, showNotification: false);
+            payments.BeginPurchase(product, PaymentZone.Store, done, showNotification: false);
+            Assert.Equal(new[] { "FailedEvent a Store", "callback Failed", "CancelledEvent a Lobby", "callback Cancelled", "SuccessEvent a Game", "callback Success", "FailedEvent a Game", "FailedEvent z Store", "callback Failed", "SuccessEvent a Store", "callback Success" }, seen);
             StandIn.Frames(3);
             Assert.Equal("Purchase failed Thanks Purchase failed", string.Join(" ", shown.Select(t => t.GetChildLabel("Title").text)));
             Assert.Equal(Color.white, shown[1].GetChildLabel("Title").color);

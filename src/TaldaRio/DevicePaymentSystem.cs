@@ -16,8 +16,16 @@ namespace TaldaRio
 
 		public DeviceProduct[] Products { get; private set; }
 
+		/// <summary>
+		/// Sells only the products the system was made with; any other fails without asking the app store.
+		/// </summary>
 		public void BeginPurchase(DeviceProduct product, PaymentZone z, OnPurchaseFinishedDelegate callback)
 		{
+			if (!Array.Exists(Products, listed => listed.Sku == product.Sku))
+			{
+				callback(new PaymentReceipt(product.Sku, PaymentReceipt.PaymentState.Failed));
+				return;
+			}
 			AppStore.Purchase(product.Sku, delegate(string storeReceipt) {
 				callback(new PaymentReceipt(product.Sku, PaymentReceipt.PaymentState.Success, storeReceipt));
 			}, delegate(PurchaseFailureReason reason) {
