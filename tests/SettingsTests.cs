@@ -153,14 +153,24 @@ namespace Dominoes.Tests
         [Fact]
         public void LogoutRestoresDefaultsAndStopsSaves()
         {
+            OnServer(Prefs(7, "{\"music\":false}"));
             LogIn();
-            AudioUserSettings.IsMusicEnabled = false;
+            Assert.False(AudioUserSettings.IsMusicEnabled);
             GlobalEventManager.Raise(new AppLogoutEvent());
             Assert.True(AudioUserSettings.IsMusicEnabled);
-            AudioUserSettings.IsSfxEnabled = false;
+            AudioUserSettings.IsMusicEnabled = false;
             Traveler.TravelTo("Lobby");
             StandIn.Pause(false);
-            Assert.False(PlayerPrefs.HasKey(UserSettingsDefinition.USER_SETTINGS_SECTION));
+            Assert.Equal(7, Nounce(OnDevice()));
+
+            // The next account's server copy is older than the previous player's, and is taken.
+            OnServer(Prefs(5, "{\"fx\":false}"));
+            GlobalEventManager.Raise(new AppLoginEvent());
+            Until("CompleteSync finished", 2);
+            Assert.True(AudioUserSettings.IsMusicEnabled);
+            Assert.False(AudioUserSettings.IsSfxEnabled);
+            Assert.Equal(5, Nounce(OnDevice()));
+            Assert.Equal(5, Nounce(OnServer()));
         }
     }
 }

@@ -119,9 +119,14 @@ namespace TaldaRio.Settings
             return settings;
         }
 
+        /// <summary>
+        /// Puts the groups and the metadata back to their defaults, with nothing left to save.
+        /// </summary>
         public void SetToDefaults()
         {
+            metaData.Deserailize(null);
             LoadGroups(new Hashtable());
+            IsDirty = false;
         }
 
         private void LoadGroups(Hashtable settings)
