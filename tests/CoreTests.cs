@@ -10,6 +10,8 @@ namespace Dominoes.Tests
     public class TravelLog : PersistentSingleton<TravelLog, ReuseGameObject>
     {
         public readonly List<string> Seen = new List<string>();
+        public int Updates;
+        protected override void OnUpdate() { Updates++; }
         protected override void OnTravelToSceneStarted(string prev, string next) { Seen.Add("started " + prev + ">" + next); }
         protected override void OnTravelToSceneCompleted(string prev, string next) { Seen.Add("completed " + next + " " + (CurrentScene ? CurrentScene.name : "none")); }
     }
@@ -61,7 +63,7 @@ namespace Dominoes.Tests
             Assert.Same(named, log.gameObject);
             Assert.Same(log, TravelLog.Instance);
 
-            StandIn.RegisterScene("Lobby", () => Make<Scene>("LobbyScene"));
+            StandIn.RegisterScene("Lobby", () => { Make<Scene>("LobbyScene"); new GameObject("GameCamera", typeof(Camera)); });
             Make<Scene>("OldScene");
             GlobalEventManager.EventDelegate<AppLifeCycleTravelNewSceneLoadedEvent> loaded = e => log.Seen.Add("loaded " + Traveler.IsTraveling);
             GlobalEventManager.AddListener(loaded);
@@ -70,6 +72,18 @@ namespace Dominoes.Tests
             Assert.Equal(new[] { "started >Lobby", "loaded True", "completed Lobby LobbyScene" }, log.Seen);
             Assert.False(Traveler.IsTraveling);
             Assert.True(log);
+
+            // The first scene, placed again on the way back, makes no second GameController or ToastManager.
+            StandIn.RegisterScene("Entry", () => { Make<Scene>("EntryScene"); new GameObject("GameCamera", typeof(Camera)); MakeController(); ToastTests.BuildToasts(new WidgetToast[3]); });
+            Traveler.TravelTo("Entry");
+            Traveler.TravelTo("Lobby");
+            Traveler.TravelTo("Entry");
+            Assert.Single(FindObjectsOfType<GameController>());
+            Assert.Single(FindObjectsOfType<ToastManager>());
+            int updates = log.Updates;
+            StandIn.Frames(3);
+            Assert.Equal(updates + 3, log.Updates);
+            Assert.DoesNotContain(Log, l => l.Contains("Exception"));
         }
 
         [Fact]

@@ -40,7 +40,7 @@ namespace Dominoes.Tests
         {
             Assert.Equal("default", Theme.CurrentTheme);
             Globals["game.theme"] = "christmas";
-            MakeController();
+            ThemeManager.InitializeStatic();
             Assert.Equal("christmas", Theme.CurrentTheme);
             Assert.Equal("Common/Audio/background-christmas", Theme.CurrentBackgroundMusic);
             Scene scene = Make<Scene>("Lobby");

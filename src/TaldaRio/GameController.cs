@@ -69,6 +69,11 @@ namespace TaldaRio
         protected override void OnAwake()
         {
             base.OnAwake();
+            // A second controller placed by a scene is going: the live one started all this.
+            if (Instance != this)
+            {
+                return;
+            }
             ThemeManager.InitializeStatic();
             DefaultUserSettingsManager.GetInstance();
             StoreController.Instance.Initialize();

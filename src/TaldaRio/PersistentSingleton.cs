@@ -46,6 +46,12 @@ namespace TaldaRio
             {
                 instance = (T)this;
             }
+            else if (instance != this)
+            {
+                // Placed again by a scene: the live instance stays and this one goes.
+                Destroy(gameObject);
+                return;
+            }
             DontDestroyOnLoad(gameObject);
             GameController.RegisterUpdateCallback(this);
             GameController.RegisterUpdateCallback(this, true);

@@ -52,7 +52,7 @@ namespace TaldaRio
         {
             T sing = Instance;
             // Initialize runs again here even when the Instance getter just created and
-            // initialized it, so update callbacks may be registered twice.
+            // initialized it; GameController keeps one entry per update callback.
             sing.Initialize();
         }
 

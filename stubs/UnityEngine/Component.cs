@@ -78,8 +78,11 @@ namespace UnityEngine
                             null, i == (int)Message.OnApplicationPause ? new[] { typeof(bool) } : Type.EmptyTypes, null);
             }
             MethodInfo m = methods[(int)message];
+            bool outermost = !StandIn.inFrame;
+            StandIn.inFrame = true;
             try { if (m != null) m.Invoke(this, m.GetParameters().Length == 1 ? new object[] { arg } : null); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+            finally { if (outermost) StandIn.DestroyPending(); }
         }
     }
 

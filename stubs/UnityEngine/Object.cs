@@ -27,7 +27,7 @@ namespace UnityEngine
         public static bool operator ==(Object a, Object b) => !a || !b ? !a && !b : ReferenceEquals(a, b);
         public static bool operator !=(Object a, Object b) => !(a == b);
 
-        // Deferred to the end of the running StandIn.Frame, immediate outside a frame.
+        // Deferred to the end of the running StandIn.Frame or message, immediate outside them.
         public static void Destroy(Object obj)
         {
             if (StandIn.inFrame) StandIn.pendingDestroy.Add(obj); else DestroyImmediate(obj);

@@ -30,12 +30,18 @@ namespace UnityEngine
             }
             finally
             {
-                inFrame = false;
-                Object[] doomed = pendingDestroy.ToArray();
-                pendingDestroy.Clear();
-                foreach (Object o in doomed) Object.DestroyImmediate(o);
+                DestroyPending();
                 Input.EndFrame();
             }
+        }
+
+        // The Destroys asked for during a frame, or during a message sent outside one, wait until it ends, as in Unity.
+        internal static void DestroyPending()
+        {
+            inFrame = false;
+            Object[] doomed = pendingDestroy.ToArray();
+            pendingDestroy.Clear();
+            foreach (Object o in doomed) Object.DestroyImmediate(o);
         }
 
         // Runs Start if the behaviour is live and not started yet; true if it did and the behaviour is still live.
