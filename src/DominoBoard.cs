@@ -93,6 +93,7 @@ public class DominoBoard : Node
 
         hand.TileUnSelected();
         tile.PreThrow();
+        tile.ResetUsableFeedback();
         tile.SelectedInHand = false;
         tile.Placed = true;
         tile.transform.parent = transform;

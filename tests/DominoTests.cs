@@ -118,6 +118,7 @@ namespace Dominoes.Tests
             Move(first, new Vector2(0.3f, 0.3f));
             Near(0, 0, first.transform.position);
             Assert.Same(Board.transform, first.transform.parent);
+            Assert.False(first.GetChildSprite("SpriteArrow").gameObject.activeSelf);
             Ends(3, 5);
 
             // Fits the right end only: only that suggestion shows.

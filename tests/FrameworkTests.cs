@@ -89,6 +89,13 @@ namespace Dominoes.Tests
             RecordingWidget.Events.Clear();
             Drag(Vector2.zero, Vector2.zero);
             Assert.Contains("B:began", RecordingWidget.Events);
+
+            // A container destroyed while open leaves the list and blocks nothing.
+            Make<WidgetContainer>("Gone").EnableInput(true);
+            Destroy(GameObject.Find("Gone"));
+            RecordingWidget.Events.Clear();
+            Drag(Vector2.zero, Vector2.zero);
+            Assert.Contains("B:began", RecordingWidget.Events);
         }
 
         [Fact]

@@ -116,7 +116,6 @@ namespace TaldaRio
         protected override void OnDie()
         {
             base.OnDie();
-            EnableInput(false);
             Utils.Destroy(dim);
         }
     }

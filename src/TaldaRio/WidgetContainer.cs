@@ -126,6 +126,12 @@ namespace TaldaRio
             GameController.RegisterUpdateCallbackPriotity(this);
         }
 
+        protected override void OnDie() {
+            base.OnDie();
+            // A destroyed container leaves the open list, so input reaches what lies below.
+            EnableInput(false);
+        }
+
         public override int GetUpdateOrder() {
             return GetContainerSortingOrder();
         }
