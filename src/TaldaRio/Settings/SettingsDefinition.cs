@@ -56,10 +56,8 @@ namespace TaldaRio.Settings
         protected SettingsDefinition()
         {
             userSettings = InitializeSettings();
-            Hashtable device = PlayerPrefs.GetString(SectionName, "{}").FromJSONString();
             metaData = Activator.CreateInstance<TMeta>();
-            metaData.Deserailize(device.GetHash(metaData.Name));
-            LoadGroups(device);
+            Load(PlayerPrefs.GetString(SectionName, "{}").FromJSONString());
         }
 
         protected virtual Dictionary<Type, ISettingsGroup> InitializeSettings()
@@ -124,13 +122,16 @@ namespace TaldaRio.Settings
         /// </summary>
         public void SetToDefaults()
         {
-            metaData.Deserailize(null);
-            LoadGroups(new Hashtable());
+            Load(new Hashtable());
             IsDirty = false;
         }
 
-        private void LoadGroups(Hashtable settings)
+        /// <summary>
+        /// Reads the metadata and the groups from settings; what it lacks takes its default.
+        /// </summary>
+        private void Load(Hashtable settings)
         {
+            metaData.Deserailize(settings.GetHash(metaData.Name));
             foreach (ISettingsGroup group in userSettings.Values)
             {
                 group.Deserailize(settings.GetHash(group.Name));
