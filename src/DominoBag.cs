@@ -222,6 +222,8 @@ public class DominoBag : Popup
         else
             itemSprite.sharedMaterial.mainTexture = tex;
 
+        // The previous rebuild's sprite is destroyed, so rebuilds don't pile sprites up.
+        Utils.Destroy(itemSprite.sprite);
         itemSprite.sprite = s;
 
         Color c = itemSprite.color;
@@ -370,7 +372,7 @@ public class DominoBag : Popup
             // Null entries compare as greater so that they gather at the end before RemoveAll
             // strips them.
             if (a == null || b == null)
-                return 1;
+                return a == b ? 0 : (a == null ? 1 : -1);
 
             return a.GetSortingOrder().CompareTo(b.GetSortingOrder());
         }
@@ -540,43 +542,43 @@ public class DominoBag : Popup
         if (borderRight1 != null)
         {
             Utils.Destroy(borderRight1);
-            borderLeft1 = null;
+            borderRight1 = null;
         }
 
         if (borderTop1 != null)
         {
             Utils.Destroy(borderTop1);
-            borderLeft1 = null;
+            borderTop1 = null;
         }
 
         if (borderBottom1 != null)
         {
             Utils.Destroy(borderBottom1);
-            borderLeft1 = null;
+            borderBottom1 = null;
         }
 
         if (borderLeft2 != null)
         {
             Utils.Destroy(borderLeft2);
-            borderLeft1 = null;
+            borderLeft2 = null;
         }
 
         if (borderRight2 != null)
         {
             Utils.Destroy(borderRight2);
-            borderLeft1 = null;
+            borderRight2 = null;
         }
 
         if (borderTop2 != null)
         {
             Utils.Destroy(borderTop2);
-            borderLeft1 = null;
+            borderTop2 = null;
         }
 
         if (borderBottom2 != null)
         {
             Utils.Destroy(borderBottom2);
-            borderLeft1 = null;
+            borderBottom2 = null;
         }
     }
 

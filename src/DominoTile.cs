@@ -254,7 +254,7 @@ public class DominoTile : Button
 
 			RunAction (new NodeActionMoveTo (0.1f, lastMove.TouchPos, true));
 		} else {
-			base.OnTouchEnded (input);
+			base.OnTouchMoved (input);
 		}
 	}
 

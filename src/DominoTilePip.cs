@@ -5,6 +5,8 @@ using UnityEngine;
 
 public class DominoTilePip : Node
 {
+	private WidgetGroup group;
+
 	public DominoTilePip ()
 	{
 	}
@@ -17,11 +19,19 @@ public class DominoTilePip : Node
 	protected override void OnStart () {
 		base.OnStart();
 
-		var group = GetComponentInParent<WidgetGroup>();
+		group = GetComponentInParent<WidgetGroup>();
 		// Removing the handler before adding it keeps repeated OnStart calls from registering it
 		// twice.
 		group.OnGroupOrderInLayerChanged -= OnParentOrderInLayerChanged;
 		group.OnGroupOrderInLayerChanged += OnParentOrderInLayerChanged;
+	}
+
+	protected override void OnDie ()
+	{
+		base.OnDie();
+		// The group can outlive a pip, so the pip takes its handler away with it.
+		if (group != null)
+			group.OnGroupOrderInLayerChanged -= OnParentOrderInLayerChanged;
 	}
 
 

@@ -137,6 +137,11 @@ namespace Dominoes.Tests
             Assert.Null(Hand.CurrentTile);
             Game.SetTurn(true);
             Assert.False(back.GetChildSprite("SpriteArrow").gameObject.activeSelf);
+            // A tap on a tile that can't be dragged is still a tap when the finger slips off and back.
+            StandIn.MouseDown(Screen(back.transform.position)); StandIn.Frame();
+            StandIn.MouseMove(Screen(new Vector2(4, -4.5f))); StandIn.Frame();
+            StandIn.MouseUp(Screen(back.transform.position)); StandIn.Frame();
+            Assert.Same(back, Hand.CurrentTile);
         }
 
         [Fact]
@@ -156,6 +161,8 @@ namespace Dominoes.Tests
 
             tile.SetOrderInLayer(20, true);
             Assert.All(tile.GetComponentsInChildren<DominoTilePip>(), pip => Assert.Equal(21, pip.GetComponent<Renderer>().sortingOrder));
+            Destroy(tile.GetComponentInChildren<DominoTilePip>().gameObject);
+            Assert.Equal(7, tile.GetComponent<WidgetGroup>().OnGroupOrderInLayerChanged.GetInvocationList().Length);
 
             Assert.Equal(new[] { -1, 1, 1, -1 }, new[] { tile.CompareTo(other), other.CompareTo(tile), tile.CompareTo(null), tile.CompareTo(tile) });
             Assert.False(tile.IsSameTile(other));

@@ -17,8 +17,9 @@ namespace Dominoes.Tests
     public class CountingSingleton : Singleton<CountingSingleton, SingletonFeaturesAllUpdates>
     {
         public static int Made;
-        public int Updates, LateUpdates;
+        public int Updates, LateUpdates, Initialized;
         public CountingSingleton() { Made++; }
+        protected override void Initialize() { base.Initialize(); Initialized++; }
         public override void HandleUpdate() { Updates++; }
         public override void HandleLateUpdate() { LateUpdates++; }
         public override bool CanUpdate() { return true; }
@@ -176,9 +177,11 @@ namespace Dominoes.Tests
         public void SingletonIsMadeOnceLazilyAndUpdatedByGameController()
         {
             int before = CountingSingleton.Made;
+            CountingSingleton.InitializeStatic();
             CountingSingleton first = CountingSingleton.Instance;
             Assert.Same(first, CountingSingleton.Instance);
             Assert.Equal(before + (before == 0 ? 1 : 0), CountingSingleton.Made);
+            Assert.Equal(1, first.Initialized);
             int updates = first.Updates, late = first.LateUpdates;
             StandIn.Frames(2);
             Assert.Equal(updates + 2, first.Updates);

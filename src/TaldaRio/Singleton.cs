@@ -50,10 +50,12 @@ namespace TaldaRio
 
         public static void InitializeStatic()
         {
+            bool made = instance != null;
             T sing = Instance;
-            // Initialize runs again here even when the Instance getter just created and
-            // initialized it; GameController keeps one entry per update callback.
-            sing.Initialize();
+            // The Instance getter initializes a singleton that it has just created; one made
+            // before is initialized again.
+            if (made)
+                sing.Initialize();
         }
 
         protected virtual void Initialize()

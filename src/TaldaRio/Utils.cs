@@ -15,7 +15,7 @@ namespace TaldaRio
         /// <summary>
         /// Destroys an object at the end of the frame while playing, at once in the editor.
         /// </summary>
-        public static void Destroy(GameObject obj)
+        public static void Destroy(Object obj)
         {
             if (obj == null)
             {
