@@ -143,7 +143,7 @@ public class DominoBag : Popup
             spawnAreaObj = GameObject.Find(SpawnAreaTemplate.name + "(Clone)");
             if (spawnAreaObj == null)
             {
-                spawnAreaObj = GameObject.Instantiate(SpawnAreaTemplate) as GameObject;
+                spawnAreaObj = GameObject.Instantiate(SpawnAreaTemplate);
                 spawnAreaObj.SetSortingLayer(this.gameObject.GetSortingLayer());
                 // Puts the spawn area one order below the popup so that the popup and its tiles
                 // draw over it.
@@ -176,23 +176,23 @@ public class DominoBag : Popup
             float width = bounds.min.x < Cam.ScreenExtents.xMin ? 0 : Mathf.Abs(Cam.ScreenExtents.xMin - bounds.min.x);
             float posX = Cam.ScreenExtents.xMin + width * 0.5f;
 
-            go[0] = CreateBorderItem(obj, "BorderLeft1", borderTex, posX, 0, width, Cam.ScreenExtents.size.y);
+            go[0] = CreateBorderItem(obj, "BorderLeft1", tex, posX, 0, width, Cam.ScreenExtents.size.y);
 
             float widthRight = bounds.max.x > Cam.ScreenExtents.xMax ? 0 : Mathf.Abs(bounds.max.x - Cam.ScreenExtents.xMax);
             posX = Cam.ScreenExtents.xMax - widthRight * 0.5f;
 
-            go[1] = CreateBorderItem(obj, "BorderRight1", borderTex, posX, 0, widthRight, Cam.ScreenExtents.size.y);
+            go[1] = CreateBorderItem(obj, "BorderRight1", tex, posX, 0, widthRight, Cam.ScreenExtents.size.y);
 
             float height = bounds.min.y < Cam.ScreenExtents.yMin ? 0 : Mathf.Abs(Cam.ScreenExtents.yMin - bounds.min.y);
             float posY = Cam.ScreenExtents.yMin + height * 0.5f;
 
             // The bottom and top strips span only the gap between the left and right strips, so
             // the corners are not covered twice.
-            go[2] = CreateBorderItem(obj, "BorderBottom1", borderTex, bounds.center.x, posY, Cam.ScreenExtents.size.x - width - widthRight, height);
+            go[2] = CreateBorderItem(obj, "BorderBottom1", tex, bounds.center.x, posY, Cam.ScreenExtents.size.x - width - widthRight, height);
 
             height = bounds.max.y > Cam.ScreenExtents.yMax ? 0 : Mathf.Abs(bounds.max.y - Cam.ScreenExtents.yMax);
             posY = Cam.ScreenExtents.yMax - height * 0.5f;
-            go[3] = CreateBorderItem(obj, "BorderTop1", borderTex, bounds.center.x, posY, Cam.ScreenExtents.size.x - width - widthRight, height);
+            go[3] = CreateBorderItem(obj, "BorderTop1", tex, bounds.center.x, posY, Cam.ScreenExtents.size.x - width - widthRight, height);
         }
 
         return go;
@@ -391,13 +391,13 @@ public class DominoBag : Popup
         for (int a = 0; a < count - 1; a++)
         {
             var bot = bagTiles[a];
-            var child = bagTiles[a + 1];
+            var above = bagTiles[a + 1];
 
             var pos = bot.transform.position;
             // Each tile is parented to the one above it, so moving or scaling the top tile carries
             // the whole pile. Position is saved and restored so that reparenting does not move the
             // tile.
-            bot.transform.parent = child.transform;
+            bot.transform.parent = above.transform;
             bot.transform.localScale = Vector3.one;
             bot.transform.position = pos;
         }
@@ -406,10 +406,8 @@ public class DominoBag : Popup
         {
             // The topmost tile is the only one parented directly to the popup.
             var bot = bagTiles[bagTiles.Count - 1];
-            var parent = this.transform;
-
             var pos = bot.transform.position;
-            bot.transform.parent = parent;
+            bot.transform.parent = this.transform;
             bot.transform.localScale = Vector3.one;
             bot.transform.position = pos;
         }
@@ -417,7 +415,7 @@ public class DominoBag : Popup
 
     private void SpawnTile(Bounds bounds, float paddingX, float paddingY)
     {
-        GameObject tileObj = GameObject.Instantiate(TileTemplate) as GameObject;
+        GameObject tileObj = GameObject.Instantiate(TileTemplate);
         if (tileObj != null)
         {
             DominoBagTile tile = tileObj.GetOrAddComponent<DominoBagTile>();
@@ -446,13 +444,13 @@ public class DominoBag : Popup
         }
     }
 
-    private void OnTouched(Button tochedTile)
+    private void OnTouched(Button button)
     {
-        var remove = tochedTile as DominoBagTile;
+        var touchedTile = button as DominoBagTile;
         for (int i = bagTiles.Count - 1; i >= 0; i--)
         {
             // Scans from the top, because the touched tile is usually the highest one.
-            if (remove.GetGameObjectSafe() == bagTiles[i])
+            if (touchedTile.GetGameObjectSafe() == bagTiles[i])
             {
                 bagTiles.RemoveAt(i);
                 break;
@@ -463,14 +461,14 @@ public class DominoBag : Popup
         // the removed tile is detached to the popup.
         SortTiles();
 
-        remove.transform.parent = this.transform;
-        remove.transform.localScale = Vector3.one;
+        touchedTile.transform.parent = this.transform;
+        touchedTile.transform.localScale = Vector3.one;
 
         // Only one tile can be taken per touch; SetNumTiles enables the tiles again.
         EnableTiles(false);
 
         if (OnTileTouched != null)
-            OnTileTouched(remove);
+            OnTileTouched(touchedTile);
     }
 
     /// <summary>

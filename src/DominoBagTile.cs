@@ -21,16 +21,12 @@ public class DominoBagTile : Button
     protected override NodeAction GetScaleUpAction()
     {
         // Scales are relative to DefaultScale.x, giving a 10% enlargement while pressed.
-        var action = new NodeActionScaleTo(0.1f, 1.1f * DefaultScale.x, true);
-
-        return action;
+        return new NodeActionScaleTo(0.1f, 1.1f * DefaultScale.x, true);
     }
 
     /// <inheritdoc />
     protected override NodeAction GetScaleDownAction()
     {
-        var action = new NodeActionScaleTo(0.1f, 1.0f * DefaultScale.x, true);
-
-        return action;
+        return new NodeActionScaleTo(0.1f, 1.0f * DefaultScale.x, true);
     }
 }

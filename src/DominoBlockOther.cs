@@ -30,11 +30,9 @@ public class DominoBlockOther : Node
 
             // Scales in over 0.125s, holds for 1s, then hides itself, so each Show blocks for
             // about 1.25s plus the hide animation.
-            RunAction(new NodeActionSequence(new NodeAction[]
-            {
+            RunAction(new NodeActionSequence(
                 new NodeActionScaleTo(0.125f, 1),
-                new NodeActionDelay(1.0f)
-            })
+                new NodeActionDelay(1.0f))
             .OnFinish(action =>
             {
                 Hide();

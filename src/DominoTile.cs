@@ -1,7 +1,6 @@
 using UnityEngine;
 using TaldaRio.UI.UITypes;
 using System;
-using System.Linq;
 using TaldaRio;
 using TaldaRio.Extensions;
 using System.Collections.Generic;
@@ -186,9 +185,9 @@ public class DominoTile : Button
 			
 			//Check if placeable in the current position
 			
-			Bounds RugArea = Hand.Board.RugArea.GetBounds();
+			Bounds rugArea = Hand.Board.RugArea.GetBounds();
 			
-			if(RugArea.Contains2D(input.TouchPos))
+			if(rugArea.Contains2D(input.TouchPos))
 			{
 				Bounds tb= GetBounds();
 				
@@ -438,8 +437,7 @@ public class DominoTile : Button
 			break;
 		}
 
-		var rot = transform.rotation;
-		return Quaternion.Euler (rot.x, transform.rotation.y, zRotation);
+		return Quaternion.Euler (transform.rotation.x, transform.rotation.y, zRotation);
 	}
 	
 	public void Rotate(Orientation orientation)
@@ -466,24 +464,24 @@ public class DominoTile : Button
 	/// </summary>
 	public Transform GetJoint(Orientation zone, bool doubleJoint, Orientation sideOrientation)
 	{
-		int reverseZone = (int) zone;
+		int zoneValue = (int) zone;
 		int destZone = 0;
 		
 		switch (TileOrientation) {
 		case Orientation.Up:
-			destZone = reverseZone;
+			destZone = zoneValue;
 			break;
 		case Orientation.Left:
-			destZone = DesplaceBitsToLeft(reverseZone, 1);
+			destZone = RotateZone(zoneValue, 1);
 			break;
 		case Orientation.Down:
-			destZone = DesplaceBitsToLeft(reverseZone, 2);
+			destZone = RotateZone(zoneValue, 2);
 			break;
 		case Orientation.Right:
-			destZone = DesplaceBitsToLeft(reverseZone, 3);
+			destZone = RotateZone(zoneValue, 3);
 			break;
 		default:
-			destZone = reverseZone;
+			destZone = zoneValue;
 			break;
 		}
 		
@@ -509,7 +507,7 @@ public class DominoTile : Button
 		}
 		// A side orientation takes precedence over doubleJoint, so the names are "Top", "Top-Left"
 		// or "Top-Double".
-		if (sideOrientation != DominoTile.Orientation.None)
+		if (sideOrientation != Orientation.None)
 			name += "-" + sideOrientation;
         else if (doubleJoint)
             name += "-Double";
@@ -522,11 +520,11 @@ public class DominoTile : Button
 		return GetTransformJoint ((Orientation)value, doubleJoint, sideOrientation);
 	}
 	
-	private static int DesplaceBitsToLeft(int value, int leftPositions)
+	private static int RotateZone(int zone, int steps)
 	{
-		// Wraps past 4 back to 1; for example, 4 + 3 = 7 becomes 3. This holds for values 1..4 and
-		// shifts of 0..3.
-		int result = value + leftPositions;
+		// Wraps past 4 back to 1; for example, 4 + 3 = 7 becomes 3. This holds for zones 1..4 and
+		// steps of 0..3.
+		int result = zone + steps;
 		return (result < 5 ? result : result-4) ;
 	}
 

@@ -1,15 +1,10 @@
 using TaldaRio;
 using TaldaRio.Extensions;
-using TaldaRio.UI.UITypes;
 using UnityEngine;
 
 public class DominoTilePip : Node
 {
 	private WidgetGroup group;
-
-	public DominoTilePip ()
-	{
-	}
 
 	protected override void OnAwake ()
 	{

@@ -74,6 +74,6 @@ public class WidgetSmallPlayerBox : WidgetTimerPlayerBox{
         base.ClearGameState();
         // Rounds games reset to "0"; other games, or a missing client, leave the points label
         // blank.
-        if (labelPoints != null) labelPoints.text = PersistentSingleton<GameClient, ShowInHierarchyNoSpawn>.Instance != null && PersistentSingleton<GameClient, ShowInHierarchyNoSpawn>.Instance.IsRoundsGame() ? "0" : string.Empty;
+        if (labelPoints != null) labelPoints.text = GameClient.Instance != null && GameClient.Instance.IsRoundsGame() ? "0" : string.Empty;
     }
 }

@@ -12,7 +12,7 @@ public class WidgetTimerPlayerBox : WidgetPlayerBox
     public override void Init(GameScene currentGameScene)
     {
         base.Init(currentGameScene);
-        gameClient = PersistentSingleton<GameClient, ShowInHierarchyNoSpawn>.Instance;
+        gameClient = GameClient.Instance;
         labelTimer = GetChildLabel("LabelTimer");
         StopCountdown(true);
     }
