@@ -1,25 +1,23 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 using UnityEngine;
 using TaldaRio.UI.UITypes;
-using System.Xml.Serialization;
 using TaldaRio.Extensions;
 
 namespace TaldaRio
 {
 	/// <summary>
-	/// Shows at most three stacked toasts. Pooled widgets cycle between the unnused and beingUsed
-	/// queues, and new data waits in dataQueu until a slot frees.
+	/// Shows at most three stacked toasts. Pooled widgets cycle between the unused and beingUsed
+	/// queues, and new data waits in dataQueue until a slot frees.
 	/// </summary>
-	public class ToastManager : PersistentSingleton<ToastManager, ReuseGameObject>, TaldaRio.UI.UITypes.IInputHandler
+	public class ToastManager : PersistentSingleton<ToastManager, ReuseGameObject>, IInputHandler
 	{
 		public WidgetToast exampleToast;
 
-		private readonly Queue<WidgetToastData> dataQueu = new Queue<WidgetToastData>();
+		private readonly Queue<WidgetToastData> dataQueue = new Queue<WidgetToastData>();
 		private readonly Queue<WidgetToast> beingUsed = new Queue<WidgetToast>();
-		private readonly Queue<WidgetToast> unnused = new Queue<WidgetToast>();
+		private readonly Queue<WidgetToast> unused = new Queue<WidgetToast>();
 		private readonly Transform[] positions = new Transform[3];
 		private GameObject farAway;
 
@@ -37,7 +35,7 @@ namespace TaldaRio
 				positions[i] = transform.FindChild("AnchorTopRight/ToastPosition" + i);
 				WidgetToast toast = transform.FindChild("FarAway/Toast" + i).GetComponent<WidgetToast>();
 				toast.OnManualDismiss += DismissTouchedToast;
-				unnused.Enqueue(toast);
+				unused.Enqueue(toast);
 			}
 		}
 
@@ -58,7 +56,7 @@ namespace TaldaRio
 
 			DismissAll();
 
-			PersistentSingleton<GameController, ShowInHierarchyNoSpawn>.Instance.CurrentScene.RegisterInputProcessor(this);
+			GameController.Instance.CurrentScene.RegisterInputProcessor(this);
 		}
 
 		protected virtual GameObject InstantiateObject(GameObject go, Transform parent)
@@ -68,7 +66,7 @@ namespace TaldaRio
 
 		protected virtual GameObject InstantiateObject(GameObject go, Transform parent, Vector3 newPos)
 		{
-			GameObject newGO = Instantiate(go) as GameObject;
+			GameObject newGO = Instantiate(go);
 			newGO.transform.parent = parent;
 			newGO.transform.localScale = Vector3.one;
 			newGO.transform.localPosition = newPos;
@@ -83,7 +81,7 @@ namespace TaldaRio
 
 		public void AddNewToastData<T1>(T1 data) where T1 : WidgetToastData
 		{
-			dataQueu.Enqueue(data);
+			dataQueue.Enqueue(data);
 		}
 
 		public void AddNewToastData(Achievement achiev)
@@ -95,14 +93,14 @@ namespace TaldaRio
 		{
 			// Showing is deferred while travelling between scenes, and in a game scene while
 			// manual absence is on or users are awaited.
-			if (unnused.Count == 0 || dataQueu.Count == 0 || Traveler.IsTraveling)
+			if (unused.Count == 0 || dataQueue.Count == 0 || Traveler.IsTraveling)
 			{
 				return;
 			}
 
-			if (PersistentSingleton<GameController, ShowInHierarchyNoSpawn>.Instance)
+			if (GameController.Instance)
 			{
-				GameScene scene = PersistentSingleton<GameController, ShowInHierarchyNoSpawn>.Instance.CurrentScene as GameScene;
+				GameScene scene = GameController.Instance.CurrentScene as GameScene;
 				if (scene)
 				{
 					if (scene.ManualAbsentActive || scene.IsWaitingForUsers)
@@ -114,10 +112,10 @@ namespace TaldaRio
 
 			// With all three widgets free, the first toast takes position 2; each further one
 			// takes the next lower slot.
-			int pos = unnused.Count - 1; //Highest position
-			WidgetToast toast = unnused.Dequeue();
+			int pos = unused.Count - 1; //Highest position
+			WidgetToast toast = unused.Dequeue();
 
-			toast.InitData(this, dataQueu.Dequeue());
+			toast.InitData(this, dataQueue.Dequeue());
 			// Only the toast shown when none is active gets the timed hide, so the oldest one is
 			// always the one that counts down.
 			ShowNewToast(toast, pos, beingUsed.Count <= 0);
@@ -149,11 +147,11 @@ namespace TaldaRio
 		/// </summary>
 		private void MoveActivesOneDown()
 		{
-			var reversed = beingUsed.ToArray();
-			for (int i = 0; i < reversed.Length; i++)
+			var actives = beingUsed.ToArray();
+			for (int i = 0; i < actives.Length; i++)
 			{
 				int position = positions.Length - 1 - i; //Will be given backwards, from Max to Min (first off screen, then the rest)
-				WidgetToast toast = reversed[i];
+				WidgetToast toast = actives[i];
 				Adopt(toast.transform, positions[position], false);
 				toast.StopAllActions();
 
@@ -177,21 +175,21 @@ namespace TaldaRio
 				return;
 			}
 
-			var DisappearAndConsume = new NodeActionSequence(CenterAction(0), new NodeActionDelay(0), HideAction());
+			var disappearAndConsume = new NodeActionSequence(CenterAction(0), new NodeActionDelay(0), HideAction());
 			toast.Last = false;
 			toast.StopAllActions();
-			DisappearAndConsume.OnFinish(a =>
+			disappearAndConsume.OnFinish(a =>
 				DismissActualToast()
 			);
-			toast.RunAction(DisappearAndConsume, null);
+			toast.RunAction(disappearAndConsume, null);
 		}
 		/// <summary>
 		/// With no argument it removes the oldest active toast; Dequeue on an empty queue throws,
 		/// and that is logged and ignored.
 		/// </summary>
-		private void DismissActualToast(WidgetToast _toast = null)
+		private void DismissActualToast(WidgetToast toast = null)
 		{
-			WidgetToast toDismiss = _toast;
+			WidgetToast toDismiss = toast;
 			if (toDismiss == null)
 			{
 				try
@@ -209,20 +207,19 @@ namespace TaldaRio
 			if (toDismiss != null)
 			{
 				Adopt(toDismiss.transform, farAway.transform);
-				unnused.Enqueue(toDismiss);
+				unused.Enqueue(toDismiss);
 				MoveActivesOneDown();
 			}
 		}
 
 		private static void Adopt(Transform child, Transform parent, bool resetY = true)
 		{
-			child.transform.parent = parent;
-			child.transform.localScale = Vector3.one;
-			var newPos = child.transform.localPosition;
+			child.parent = parent;
+			child.localScale = Vector3.one;
+			var pos = child.localPosition;
 			// resetY false keeps the current height, so the move action slides the toast to its
 			// new slot from where it was.
-			var newerPos = new Vector3(newPos.x, resetY ? 0 : newPos.y, 0);
-			child.transform.localPosition = newerPos;
+			child.localPosition = new Vector3(pos.x, resetY ? 0 : pos.y, 0);
 		}
 		private NodeAction CenterAction(float lapse = 0.6f)
 		{
@@ -247,7 +244,7 @@ namespace TaldaRio
 
 		public static void FireToast(MessageToastData.MessageType type, string title, string message, float delay = 3.0f, WidgetToast.OnManualDismissDelegate onManualDismiss = null)
 		{
-			PersistentSingleton<ToastManager, ReuseGameObject>.Instance.AddNewToastData(new MessageToastData(type, title, message, delay, onManualDismiss));
+			Instance.AddNewToastData(new MessageToastData(type, title, message, delay, onManualDismiss));
 		}
 
 		public static void FireInfoToast(string title, string message)
@@ -260,21 +257,21 @@ namespace TaldaRio
 			FireToast(MessageToastData.MessageType.Error, title, message);
 		}
 		#endregion
-		public List<TaldaRio.UI.UITypes.IInputHandler> GetInputWidgetList()
+		public List<IInputHandler> GetInputWidgetList()
 		{
-			List<TaldaRio.UI.UITypes.IInputHandler> widget_list = Node.GetAllChildrenInputProcessors(gameObject, 1); //We need all first generation children regardless of if they are active; we will let each widget decide if they sh0ould be sensed.
-			widget_list.Sort(Widget.widgetInputSorter);
-			return widget_list;
+			List<IInputHandler> inputHandlers = Node.GetAllChildrenInputProcessors(gameObject, 1); //We need all first generation children regardless of if they are active; we will let each widget decide if they should be sensed.
+			inputHandlers.Sort(Widget.widgetInputSorter);
+			return inputHandlers;
 		}
 
 		public bool HandleChildrenInput(InputData inputData)
 		{
-			List<TaldaRio.UI.UITypes.IInputHandler> widget_list = GetInputWidgetList();
-			if (widget_list != null && widget_list.Count > 0)
+			List<IInputHandler> inputHandlers = GetInputWidgetList();
+			if (inputHandlers != null && inputHandlers.Count > 0)
 			{
-				for (int i = 0; i < widget_list.Count; i++)
+				for (int i = 0; i < inputHandlers.Count; i++)
 				{
-					if (widget_list[i].HandleInput(inputData) && inputData.IsHeld)
+					if (inputHandlers[i].HandleInput(inputData) && inputData.IsHeld)
 					{
 						return true;
 					}

@@ -103,11 +103,11 @@ namespace TaldaRio
                 if (CanHandleInput(inputData)) {
                     // With propagation off, children never see the touch and this widget always
                     // handles it itself.
-                    bChainBreak = ShouldPropagateTouch() ? HandleChildrenInput(inputData) : false; 
+                    bChainBreak = ShouldPropagateTouch() && HandleChildrenInput(inputData);
 
                     // If a child consumed the touch, this widget still reacts only when
                     // AlwaysCaptureInput is set.
-                    if (bChainBreak && AlwaysCaptureInput || !bChainBreak) {
+                    if (!bChainBreak || AlwaysCaptureInput) {
                         if (inputData.IsDown) {
                             OnTouchBegan(inputData);
                         }

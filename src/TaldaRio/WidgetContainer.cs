@@ -152,10 +152,8 @@ namespace TaldaRio
         protected override void OnUpdate() {
             base.OnUpdate();
     
-            try {
-                // Skips input for this frame when blocked; an exception thrown here is not caught.
-                if (CheckInputs() == false) return;
-            } finally { }
+            // Skips input for this frame when blocked.
+            if (!CheckInputs()) return;
     
             HandleInput();
         }
@@ -218,17 +216,17 @@ namespace TaldaRio
         private static InputData GenerateDesktopInputData() {
             InputData inputData = null;
             bool isHeld = Input.GetMouseButton(0);
-            bool IsUp = Input.GetMouseButtonUp(0);
+            bool isUp = Input.GetMouseButtonUp(0);
 
             // No data when the left button is neither held nor just released.
-            if (isHeld || IsUp) {
+            if (isHeld || isUp) {
                 inputData = new InputData {
                     WorldPos = Camera.main.ScreenToWorldPoint(Input.mousePosition)
                 };
                 inputData.TouchPos = new Vector2(inputData.WorldPos.x, inputData.WorldPos.y);
                 inputData.IsHeld = isHeld;
                 inputData.IsDown = Input.GetMouseButtonDown(0);
-                inputData.IsUp = IsUp;
+                inputData.IsUp = isUp;
             }
 
             return inputData;
