@@ -41,7 +41,7 @@ namespace TaldaRio
                 pending[key] = new List<Action<byte[]>> { onDone };
             }
             string url = ProjectSettings.GetGameHost().TrimEnd('/') + "/" + path.TrimStart('/');
-            PersistentSingleton<HTTPClient, ReuseGameObject>.Instance.Get(url, delegate(HTTPClient.ResponseData response) {
+            HTTPClient.Instance.Get(url, delegate(HTTPClient.ResponseData response) {
                 byte[] data = response.HasError ? null : response.Bytes;
                 if (key == null)
                 {

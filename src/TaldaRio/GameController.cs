@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using TaldaRio.Events;
 using TaldaRio.Settings;
 using TaldaRio.UI.Controls;
@@ -84,7 +85,7 @@ namespace TaldaRio
             base.Update();
             List<IUpdateHandler> ordered = Live(priorityHandlers);
             // A stable sort, so handlers of equal order keep their registration order.
-            ordered = new List<IUpdateHandler>(System.Linq.Enumerable.OrderBy(ordered, h => h.GetUpdateOrder()));
+            ordered = new List<IUpdateHandler>(ordered.OrderBy(h => h.GetUpdateOrder()));
             ordered.AddRange(Live(updateHandlers));
             Run(ordered, false);
         }

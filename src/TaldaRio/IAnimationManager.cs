@@ -18,7 +18,7 @@ namespace TaldaRio
 		/// Registers the banks.
 		/// </summary>
 		/// <returns><c>true</c>, if banks was registered, <c>false</c> otherwise.</returns>
-		/// <param name="bank">Bank.</param>
+		/// <param name="banks">Bank.</param>
 		bool RegisterBanks(System.Collections.Generic.List<AnimationBank> banks);
 
 		/// <summary>
@@ -32,7 +32,7 @@ namespace TaldaRio
 		/// Unregisters the banks.
 		/// </summary>
 		/// <returns><c>true</c>, if banks was unregistered, <c>false</c> otherwise.</returns>
-		/// <param name="bank">Bank.</param>
+		/// <param name="banks">Bank.</param>
 		bool UnregisterBanks(System.Collections.Generic.List<AnimationBank> banks);
 
 		/// <summary>

@@ -23,7 +23,7 @@ namespace TaldaRio
         /// Registers the banks.
         /// </summary>
         /// <returns><c>true</c>, if banks was registered, <c>false</c> otherwise.</returns>
-        /// <param name="bank">ShouterBank.</param>
+        /// <param name="banks">ShouterBank.</param>
         bool RegisterBanks(List<ShouterBank> banks);
 
         /// <summary>
@@ -37,8 +37,8 @@ namespace TaldaRio
         /// Unregisters the banks.
         /// </summary>
         /// <returns><c>true</c>, if banks was unregistered, <c>false</c> otherwise.</returns>
-        /// <param name="bank">ShouterBank.</param>
-        bool UnregisterBanks(List<ShouterBank> bank);
+        /// <param name="banks">ShouterBank.</param>
+        bool UnregisterBanks(List<ShouterBank> banks);
 
         /// <summary>
         /// Get all the Shouts in a Registered Bank from a the bank containing the Shout
@@ -113,16 +113,16 @@ namespace TaldaRio
         /// </summary>
         /// <param name="shout">Shout.</param>
         /// <param name="fade">If set to <c>true</c> fades out.</param>
-        /// <param name="fateTime">Fate time.</param>
-        void StopShoutLoop(string shout, bool fade = true, float fateTime = 0.25f);
+        /// <param name="fadeTime">Fade time.</param>
+        void StopShoutLoop(string shout, bool fade = true, float fadeTime = 0.25f);
 
         /// <summary>
         /// Stops a looping shout.
         /// </summary>
         /// <param name="shout">Shout.</param>
         /// <param name="fade">If set to <c>true</c> fades out.</param>
-        /// <param name="fateTime">Fate time.</param>
-        void StopShoutLoop(Enum shout, bool fade = true, float fateTime = 0.25f);
+        /// <param name="fadeTime">Fade time.</param>
+        void StopShoutLoop(Enum shout, bool fade = true, float fadeTime = 0.25f);
 
         /// <summary>
         /// Clears a looping shout without stopping playback.

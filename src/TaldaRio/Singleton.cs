@@ -24,7 +24,7 @@ namespace TaldaRio
         
     }
 
-    public abstract class Singleton<T, T2> : IUpdateHandler where T : Singleton<T, T2> where T2 : SingletonFlag
+    public abstract class Singleton<T, TFlag> : IUpdateHandler where T : Singleton<T, TFlag> where TFlag : SingletonFlag
     {
         private static T instance;
         public static bool NeedsInit;
@@ -50,17 +50,17 @@ namespace TaldaRio
 
         public static void InitializeStatic()
         {
-            bool made = instance != null;
-            T sing = Instance;
+            bool existed = instance != null;
+            T singleton = Instance;
             // The Instance getter initializes a singleton that it has just created; one made
             // before is initialized again.
-            if (made)
-                sing.Initialize();
+            if (existed)
+                singleton.Initialize();
         }
 
         protected virtual void Initialize()
         {
-            // The flag type T2 picks the hooks: SingletonFeaturesAllUpdates registers both the
+            // The flag type TFlag picks the hooks: SingletonFeaturesAllUpdates registers both the
             // update and the late-update callback.
             if (NeedsUpdate()) { GameController.RegisterUpdateCallback(this); }
             if (NeedsLateUpdate()) { GameController.RegisterUpdateCallback(this, true); }
@@ -68,12 +68,12 @@ namespace TaldaRio
 
         private static bool NeedsUpdate()
         {
-            return typeof(SingletonFlag.IFeatureUpdate).IsAssignableFromX(typeof(T2));;
+            return typeof(SingletonFlag.IFeatureUpdate).IsAssignableFromX(typeof(TFlag));
         }
 
         private static bool NeedsLateUpdate()
         {
-            return typeof(SingletonFlag.IFeatureLateUpdate).IsAssignableFromX(typeof(T2));
+            return typeof(SingletonFlag.IFeatureLateUpdate).IsAssignableFromX(typeof(TFlag));
         }
 
         /// <summary>

@@ -37,10 +37,6 @@ namespace TaldaRio
 
 		private MultiGate gate;
 
-		public ThemeManager()
-		{
-		}
-
 		public string CurrentTheme
 		{
 			get;
@@ -93,7 +89,7 @@ namespace TaldaRio
 			// The admin override can replace the requested theme, so CurrentTheme may differ from
 			// the argument.
 			CurrentTheme = AdminGameMenu.GetThemeOverride(theme);
-			CurrentBackgroundMusic = GameController.GetGlobalString("game.thememusic", "Common/Audio/" + "background-" + CurrentTheme);
+			CurrentBackgroundMusic = GameController.GetGlobalString("game.thememusic", "Common/Audio/background-" + CurrentTheme);
 			if (refreshTheme)
 			{
 				RefreshTheme();
@@ -106,10 +102,10 @@ namespace TaldaRio
 
 		public static bool ShouldThemeOverride()
 		{
-			if (PersistentSingleton<GameController, ShowInHierarchyNoSpawn>.Instance)
+			if (GameController.Instance)
 			{
-				ThemeManager instance = Singleton<ThemeManager, SingletonNoFeatures>.Instance;
-				Scene currentScene = PersistentSingleton<GameController, ShowInHierarchyNoSpawn>.Instance.CurrentScene;
+				ThemeManager instance = Instance;
+				Scene currentScene = GameController.Instance.CurrentScene;
 				// Themes apply only outside game scenes and only once a theme name is set.
 				return (!string.IsNullOrEmpty(instance.CurrentTheme) && currentScene != null && !currentScene.IsGame);
 			}
@@ -119,7 +115,7 @@ namespace TaldaRio
 
 		public static bool ShouldThemeOverrideBackgroundMusic()
 		{
-			return ShouldThemeOverride() && Redirector.Exists(Singleton<ThemeManager, SingletonNoFeatures>.Instance.CurrentBackgroundMusic);
+			return ShouldThemeOverride() && Redirector.Exists(Instance.CurrentBackgroundMusic);
 		}
 
 		protected override void Initialize()
@@ -146,7 +142,7 @@ namespace TaldaRio
 
 		private void RefreshTheme()
 		{
-			Scene currentScene = PersistentSingleton<GameController, ShowInHierarchyNoSpawn>.Instance.CurrentScene;
+			Scene currentScene = GameController.Instance.CurrentScene;
 			if (currentScene == null || !currentScene.ShouldOverrideTheme)
 			{
 				this.gate.Open();
@@ -247,7 +243,7 @@ namespace TaldaRio
 
 		public string GetLogoPath(string sceneName)
 		{
-			return string.Format(REMOTE_LOGO_URL, ProjectSettings.GetInstance().GameSettings.GameName, CurrentTheme, sceneName, LocaleCodes.ValidateLocaleImage(Singleton<Locales, SingletonNoFeatures>.Instance.LocaleCode));
+			return string.Format(REMOTE_LOGO_URL, ProjectSettings.GetInstance().GameSettings.GameName, CurrentTheme, sceneName, LocaleCodes.ValidateLocaleImage(Locales.Instance.LocaleCode));
 		}
 	}
 }
