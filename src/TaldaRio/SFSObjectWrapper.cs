@@ -63,7 +63,7 @@ namespace TaldaRio
 
 		private static T Create(ISFSObject obj)
 		{
-			return (T)Activator.CreateInstance(typeof(T), new object[] { obj });
+			return (T)Activator.CreateInstance(typeof(T), obj);
 		}
 	}
 }

@@ -23,12 +23,12 @@ namespace TaldaRio
 
     public abstract class StoreControllerEvent : BaseEvent
     {
-        protected StoreControllerEvent(System.Collections.Hashtable data = null) : base(data) { }
+        protected StoreControllerEvent(Hashtable data = null) : base(data) { }
     }
 
     public class StoreControllerInitializedEvent : StoreControllerEvent
     {
-        public StoreControllerInitializedEvent() : base() { }
+        public StoreControllerInitializedEvent() { }
     }
 
     public abstract class StoreControllerOnPurchaseEvent : StoreControllerEvent
@@ -37,7 +37,7 @@ namespace TaldaRio
         /// Receipt and zone are fixed at construction so every listener of one purchase sees the
         /// same data.
         /// </summary>
-        protected StoreControllerOnPurchaseEvent(PaymentReceipt receipt, PaymentZone z) : base()
+        protected StoreControllerOnPurchaseEvent(PaymentReceipt receipt, PaymentZone z)
         {
             Receipt = receipt;
             PaymentZone = z;

@@ -36,7 +36,7 @@ namespace TaldaRio
 		/// </summary>
 		public static void RequestDevicePayments(Action<StoreProductDefinition[], bool> onRequest)
 		{
-			PSLog.L(CommonLogCategories.StoreSKUs).Invoke(PSLog.Format(CommonLogCategories.StoreSKUs, "Requesting SKU's"));
+			PSLog.L(LOG_CATEGORY).Invoke(PSLog.Format(LOG_CATEGORY, "Requesting SKU's"));
 
 			string url = string.Format("{0}/api/payment/{1}/{2}/devicePayments", ProjectSettings.GetGameHost(), ProjectSettings.GetPlatformLabel(), ProjectSettings.GetGameName());
 			var args = new Dictionary<string, string>();
@@ -66,7 +66,7 @@ namespace TaldaRio
 
 			if (www.error != null)
 			{
-				PSLog.E(CommonLogCategories.StoreSKUs).Invoke(PSLog.Format(CommonLogCategories.StoreSKUs, "Requesting SKU's with error: {0}", www.error));
+				PSLog.E(LOG_CATEGORY).Invoke(PSLog.Format(LOG_CATEGORY, "Requesting SKU's with error: {0}", www.error));
 				onRequest(new StoreProductDefinition[0], false);
 				return;
 			}
@@ -76,10 +76,10 @@ namespace TaldaRio
 
 		private static void RuntimeGet(string url, Action<StoreProductDefinition[], bool> onRequest)
 		{
-			PersistentSingleton<HTTPClient, ReuseGameObject>.Instance.Get(url, delegate(HTTPClient.ResponseData response) {
+			HTTPClient.Instance.Get(url, delegate(HTTPClient.ResponseData response) {
 				if (response.HasError)
 				{
-					PSLog.E(CommonLogCategories.StoreSKUs).Invoke(PSLog.Format(CommonLogCategories.StoreSKUs, "Requesting SKU's with error: {0}", response.DisplayError));
+					PSLog.E(LOG_CATEGORY).Invoke(PSLog.Format(LOG_CATEGORY, "Requesting SKU's with error: {0}", response.DisplayError));
 					onRequest(new StoreProductDefinition[0], false);
 					return;
 				}
@@ -92,7 +92,7 @@ namespace TaldaRio
 			Hashtable hash = response.FromJSONString();
 			if (hash == null)
 			{
-				PSLog.E(CommonLogCategories.StoreSKUs).Invoke(PSLog.Format(CommonLogCategories.StoreSKUs, "Couldn't parse server response: {0}", response));
+				PSLog.E(LOG_CATEGORY).Invoke(PSLog.Format(LOG_CATEGORY, "Couldn't parse server response: {0}", response));
 				onRequest(new StoreProductDefinition[0], false);
 				return;
 			}
@@ -102,7 +102,7 @@ namespace TaldaRio
 			ArrayList products = hash[ProjectSettings.GetPaymentPlatform()] as ArrayList;
 			if (products == null)
 			{
-				PSLog.E(CommonLogCategories.StoreSKUs).Invoke(PSLog.Format(CommonLogCategories.StoreSKUs, "Expecting an array in server response: {0}", response));
+				PSLog.E(LOG_CATEGORY).Invoke(PSLog.Format(LOG_CATEGORY, "Expecting an array in server response: {0}", response));
 				onRequest(new StoreProductDefinition[0], false);
 				return;
 			}
@@ -114,7 +114,7 @@ namespace TaldaRio
 				Hashtable productEntry = products[i] as Hashtable;
 				if (productEntry == null)
 				{
-					PSLog.W(CommonLogCategories.StoreSKUs).Invoke(PSLog.Format(CommonLogCategories.StoreSKUs, "Expecting an object as array {0}th element of array: {1}", i, response));
+					PSLog.W(LOG_CATEGORY).Invoke(PSLog.Format(LOG_CATEGORY, "Expecting an object as array {0}th element of array: {1}", i, response));
 					continue;
 				}
 
@@ -138,7 +138,7 @@ namespace TaldaRio
 				{
 					// Falls back to the whole entry as JSON when no key was read, so the log still
 					// identifies it.
-					PSLog.E(CommonLogCategories.StoreSKUs).Invoke(PSLog.Format(CommonLogCategories.StoreSKUs, "Error parsing product {0} with error: {1}", key ?? productEntry.ToJSONString(), e.Message));
+					PSLog.E(LOG_CATEGORY).Invoke(PSLog.Format(LOG_CATEGORY, "Error parsing product {0} with error: {1}", key ?? productEntry.ToJSONString(), e.Message));
 				}
 			}
 

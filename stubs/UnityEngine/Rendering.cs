@@ -93,7 +93,7 @@ namespace UnityEngine
         // Reads the size from a PNG's IHDR header and resizes to it (pixels are not decoded); false for non-PNG data.
         public bool LoadImage(byte[] data)
         {
-            if (data == null || data.Length < 24 || BigEndian(data, 0) != -1991225785 || BigEndian(data, 4) != 0x0D0A1A0A || BigEndian(data, 12) != 0x49484452) return false;
+            if (data == null || data.Length < 24 || BigEndian(data, 0) != unchecked((int)0x89504E47) || BigEndian(data, 4) != 0x0D0A1A0A || BigEndian(data, 12) != 0x49484452) return false;
             Resize(BigEndian(data, 16), BigEndian(data, 20));
             uploads++;
             return true;

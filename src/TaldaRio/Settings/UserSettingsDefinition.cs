@@ -42,7 +42,7 @@ namespace TaldaRio.Settings
         {
             // True when other is at least as new; equal nounces count as older, which is why
             // callers test equality first. A null other counts as not newer.
-            return other != null && !(other.Nounce < Nounce);
+            return other != null && other.Nounce >= Nounce;
         }
 
         public override void CopyFrom(UserSettingsMetaData other)
@@ -82,7 +82,7 @@ namespace TaldaRio.Settings
                 // The device copy is written before the upload, so local state survives even if
                 // the post fails.
                 UserConfigApiRequests.PostUserPrefs(
-                    (string sucess) =>
+                    (string response) =>
                     {
                         PSLog.L(CommonLogCategories.UserSettings, true).Invoke(PSLog.Format(CommonLogCategories.UserSettings, "Remote user settings updated."));
                         onFinished(true);
@@ -141,7 +141,7 @@ namespace TaldaRio.Settings
                                 // Forced dirty so SaveRemoteSettings actually uploads instead of
                                 // taking its no-change shortcut.
                                 IsDirty = true;
-                                SaveRemoteSettings((bool sucess)=> onFinished(syncState, sucess));
+                                SaveRemoteSettings((bool success) => onFinished(syncState, success));
                             }
                         },
                         (string error) =>
@@ -152,7 +152,7 @@ namespace TaldaRio.Settings
                     );
                     break;
                 case SyncSettingsState.SaveOnly:
-                    SaveRemoteSettings((bool sucess) => onFinished(syncState, sucess));
+                    SaveRemoteSettings((bool success) => onFinished(syncState, success));
                     break;
             }
         }
